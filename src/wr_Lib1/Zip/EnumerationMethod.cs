@@ -1,0 +1,4 @@
+namespace wr_Lib1.Zip
+{
+	public delegate java.util.Enumeration EnumerationMethod();
+}
