@@ -207,7 +207,7 @@ namespace UGrowAccount01
 			{
 				lChkDn = true;
 				this.Cursor = Cursors.WaitCursor;
-				wrs1_FileService1 wsServer = new wrs1_FileService1();
+				WS_Server wsServer = new WS_Server();
 
 				if(nDFileSize <= 0)
 				{

@@ -52,14 +52,14 @@ namespace wr_Lib1.Zip
         {
             bool lSuccess = false;
             string basefolder = cPath;
-            string rootFull = Path.GetFullPath(basefolder + "\\");
+            string rootFull = Path.GetFullPath(basefolder + Path.DirectorySeparatorChar);
             if (!rootFull.EndsWith(Path.DirectorySeparatorChar.ToString())) rootFull += Path.DirectorySeparatorChar;
             ZipFile za = new ZipFile(cZipFile);
             foreach (ZipEntry ze in new EnumerationAdapter(new EnumerationMethod(za.entries)))
             {
                 if (!ze.isDirectory())
                 {
-                    string entryDir = basefolder + "\\" + Path.GetDirectoryName(ze.getName());
+                    string entryDir = basefolder + Path.DirectorySeparatorChar + Path.GetDirectoryName(ze.getName());
                     string target = Path.GetFullPath(Path.Combine(entryDir, Path.GetFileName(ze.getName())));
                     if (!target.StartsWith(rootFull, StringComparison.OrdinalIgnoreCase))
                     {
