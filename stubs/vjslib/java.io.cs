@@ -20,6 +20,12 @@ namespace java.io
 			Buffer.BlockCopy(b, 0, copy, 0, b.Length);
 			return copy;
 		}
+		// Copies the count bytes that a call wrote into buf over to b from off; returns count.
+		internal static int Into(sbyte[] b, int off, byte[] buf, int count)
+		{
+			Buffer.BlockCopy(buf, 0, b, off, count);
+			return count;
+		}
 	}
 
 	public class InputStream
@@ -37,8 +43,7 @@ namespace java.io
 		public int read(sbyte[] b, int off, int len)
 		{
 			byte[] buf = new byte[len];
-			int count = stream.Read(buf, 0, len);
-			Buffer.BlockCopy(buf, 0, b, off, count);
+			int count = Bytes.Into(b, off, buf, stream.Read(buf, 0, len));
 			return count == 0 && len > 0 ? -1 : count;
 		}
 		public void close()

@@ -1,6 +1,5 @@
 // Stand-in for J#'s class library (vjslib.dll): the java.util.zip classes that wr_Lib1 calls,
 // handing on to SharpZipLib. Deflater and Inflater use the zlib format, as Java's do.
-using System;
 using System.Collections;
 using java.io;
 using java.util;
@@ -33,9 +32,7 @@ namespace java.util.zip
 		public int deflate(sbyte[] b)
 		{
 			byte[] buf = new byte[b.Length];
-			int count = deflater.Deflate(buf);
-			Buffer.BlockCopy(buf, 0, b, 0, count);
-			return count;
+			return Bytes.Into(b, 0, buf, deflater.Deflate(buf));
 		}
 	}
 
@@ -54,9 +51,7 @@ namespace java.util.zip
 		public int inflate(sbyte[] b)
 		{
 			byte[] buf = new byte[b.Length];
-			int count = inflater.Inflate(buf);
-			Buffer.BlockCopy(buf, 0, b, 0, count);
-			return count;
+			return Bytes.Into(b, 0, buf, inflater.Inflate(buf));
 		}
 	}
 
