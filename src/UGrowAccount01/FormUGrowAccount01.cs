@@ -211,7 +211,13 @@ namespace UGrowAccount01
 
 				if(nDFileSize <= 0)
 				{
-					nDFileSize = wsServer.getFileSize(cDFileId);
+					try
+					{
+						nDFileSize = wsServer.getFileSize(cDFileId);
+					}
+					catch
+					{
+					}
 				}
 
 				if(nDPos < nDFileSize)
@@ -234,8 +240,10 @@ namespace UGrowAccount01
 							{
 								fsDforFile  = new FileStream(cDFile, FileMode.Append);
 							}
-							fsDforFile.Write(bData, 0, (int)nBlock);
-							fsDforFile.Close();
+							using (fsDforFile)
+							{
+								fsDforFile.Write(bData, 0, (int)nBlock);
+							}
 							nDPos += nBlock;
 						}
 						else
@@ -244,9 +252,10 @@ namespace UGrowAccount01
 							{
 								if(nDPos+1 == nDFileSize)
 								{
-									FileStream fsDforFile  = new FileStream(cDFile, FileMode.Append );
-									fsDforFile.Write(bData, 0, (int)nBlock);
-									fsDforFile.Close();
+									using (FileStream fsDforFile  = new FileStream(cDFile, FileMode.Append ))
+									{
+										fsDforFile.Write(bData, 0, (int)nBlock);
+									}
 									nDPos += nBlock;
 								}
 								else
@@ -295,6 +304,7 @@ namespace UGrowAccount01
 				{
 					this.msg1.Text = "Download Error.";
 					timer1.Enabled = false;
+					bt_update.Enabled = true;
 				}
 				this.Cursor = Cursors.Default;
 				lChkDn = false;

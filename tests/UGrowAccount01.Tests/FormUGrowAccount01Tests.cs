@@ -19,13 +19,20 @@ namespace UGrowAccount01.Tests
 
 		static FormUGrowAccount01Tests()
 		{
+			int nPort = FreePort();
+			WS_WRS1.Server.Start(nPort, cWeb, cService);
+			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", nPort);
+			Directory.CreateDirectory(Path.Combine(cWeb, "Downloads"));
+		}
+
+		// A loopback port that nothing listens on.
+		private static int FreePort()
+		{
 			System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
 			free.Start();
 			int nPort = ((IPEndPoint)free.LocalEndpoint).Port;
 			free.Stop();
-			WS_WRS1.Server.Start(nPort, cWeb, cService);
-			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", nPort);
-			Directory.CreateDirectory(Path.Combine(cWeb, "Downloads"));
+			return nPort;
 		}
 
 		private FormUGrowAccount01 Open()
@@ -104,7 +111,7 @@ namespace UGrowAccount01.Tests
 		}
 
 		[Fact]
-		public void Update_shows_Download_Error_when_the_server_has_no_file()
+		public void Update_shows_Download_Error_when_the_server_has_no_file_or_does_not_answer()
 		{
 			File.Delete(Path.Combine(cWeb, "Downloads", "GrowAccount01.zip"));
 			File.Delete(Path.Combine(cService, "GrowAccount01.zip"));
@@ -113,6 +120,20 @@ namespace UGrowAccount01.Tests
 				Update(form);
 				Assert.Equal("Download Error.", Field<Label>(form, "msg1").Text);
 				Assert.False(Field<Button>(form, "bt_close").Enabled);
+			}
+			IWebProxy proxy = WebRequest.DefaultWebProxy;
+			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", FreePort());
+			try
+			{
+				using (FormUGrowAccount01 form = Open())
+				{
+					Update(form);
+					Assert.Equal("Download Error.", Field<Label>(form, "msg1").Text);
+				}
+			}
+			finally
+			{
+				WebRequest.DefaultWebProxy = proxy;
 			}
 		}
 	}
