@@ -48,6 +48,14 @@ namespace java.util.zip
 		{
 			return inflater.IsFinished;
 		}
+		public bool needsInput()
+		{
+			return inflater.IsNeedingInput;
+		}
+		public bool needsDictionary()
+		{
+			return inflater.IsNeedingDictionary;
+		}
 		public int inflate(sbyte[] b)
 		{
 			byte[] buf = new byte[b.Length];

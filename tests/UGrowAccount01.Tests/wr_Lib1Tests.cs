@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Threading.Tasks;
 using wr_Lib1;
 using wr_Lib1.Security;
 using wr_Lib1.Xml.Serializtion;
@@ -27,6 +28,7 @@ namespace UGrowAccount01.Tests
 			byte[] bEncrypted = encrypt.EncryptBin(bData, "กุญแจ");
 			Assert.NotEqual(bData, bEncrypted);
 			Assert.Equal("บัญชีรายรับ 2549", encrypt.ConvertByteArrayToString(encrypt.DecryptBin(bEncrypted, "กุญแจ")));
+			Assert.Equal("บัญชีรายรับ 2549", encrypt.DecryptBinString(encrypt.EncryptBinString("บัญชีรายรับ 2549", "กุญแจ"), "กุญแจ"));
 		}
 
 		[Fact]
@@ -83,7 +85,10 @@ namespace UGrowAccount01.Tests
 		public void CompressByte_then_DecompressByte_gives_back_the_bytes()
 		{
 			byte[] bData = Enumerable.Range(0, 5000).Select(i => (byte)(i % 251)).ToArray();
-			Assert.Equal(bData, zip.DecompressByte(zip.CompressByte(bData)));
+			byte[] bCompressed = zip.CompressByte(bData);
+			Assert.Equal(bData, zip.DecompressByte(bCompressed));
+			Task<byte[]> truncated = Task.Run(() => zip.DecompressByte(bCompressed.Take(bCompressed.Length / 2).ToArray()));
+			Assert.IsType<InvalidDataException>(Assert.Throws<AggregateException>(() => truncated.Wait(TimeSpan.FromSeconds(10))).InnerException);
 		}
 
 		[Fact]

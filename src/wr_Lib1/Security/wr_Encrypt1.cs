@@ -53,7 +53,7 @@ namespace wr_Lib1.Security
 				iPos += 1;
 			}
 			iRound = 0;
-			while(iRound < nMaxRound)
+			while(iRound < nMaxRound && cDatas > 0)
 			{
 				iPos = 0;
 				bData = (byte)((bReturn[iPos] & 0xE0) >> 5 & 0x07);
@@ -123,7 +123,7 @@ namespace wr_Lib1.Security
 				iPos += 1;
 			}
 			iRound = 0;
-			while(iRound < nMaxRound)
+			while(iRound < nMaxRound && cDatas > 0)
 			{
 				iPos = cDatas-1;
 				bData = (byte)((bReturn[iPos]   & 0x07) << 5 & 0xF8);
@@ -155,13 +155,13 @@ namespace wr_Lib1.Security
 
 		public byte[] ConvertStringToByteArray(string cStr)
 		{
-			Encoding myUnicode = Encoding.GetEncoding("Windows-874");
+			Encoding myUnicode = CodePagesEncodingProvider.Instance.GetEncoding("Windows-874");
 			byte[] bStr  = myUnicode.GetBytes(cStr);
 			return bStr;
 		}
 		public string ConvertByteArrayToString(byte[] bByte)
 		{
-			string returnStr = Encoding.GetEncoding("Windows-874").GetString(bByte);
+			string returnStr = CodePagesEncodingProvider.Instance.GetEncoding("Windows-874").GetString(bByte);
 			return returnStr;
 		}
 		public int EncryptBinFile(string cSrcFile, string cDesFile, string cKey)

@@ -53,6 +53,7 @@ namespace wr_Lib1.Zip
 				while (!decompresser.finished()) 
 				{
 					int count = decompresser.inflate(buf);
+					if (count == 0 && (decompresser.needsInput() || decompresser.needsDictionary())) throw new System.IO.InvalidDataException("The data is not a whole deflate stream.");
 					bos.write(buf,0,count);
 				}
 			}
@@ -65,13 +66,13 @@ namespace wr_Lib1.Zip
 
 		public byte[] ConvertStringToByteArray(string cStr)
 		{
-			Encoding myUnicode = Encoding.GetEncoding("Windows-874");
+			Encoding myUnicode = CodePagesEncodingProvider.Instance.GetEncoding("Windows-874");
 			byte[] bStr  = myUnicode.GetBytes(cStr);
 			return bStr;
 		}
 		public string ConvertByteArrayToString(byte[] bByte)
 		{
-			string returnStr = Encoding.GetEncoding("Windows-874").GetString(bByte);
+			string returnStr = CodePagesEncodingProvider.Instance.GetEncoding("Windows-874").GetString(bByte);
 			return returnStr;
 		}
 		public string ByteArrayToString64(byte[] buffer)

@@ -50,9 +50,10 @@ namespace wr_Lib1.Xml.Serializtion
 				System.Reflection.Assembly a = System.Reflection.Assembly.GetExecutingAssembly();
 				System.Type myType = a.GetType(cClassName);
 				System.Xml.Serialization.XmlSerializer controlSerializer = new System.Xml.Serialization.XmlSerializer(myType);    
-				System.IO.StreamReader streamReader = new System.IO.StreamReader( cFile );
-				xObj = controlSerializer.Deserialize(streamReader); 
-				streamReader.Close();
+				using (System.IO.StreamReader streamReader = new System.IO.StreamReader( cFile ))
+				{
+					xObj = controlSerializer.Deserialize(streamReader); 
+				}
 			}
 			catch
 			{
@@ -66,9 +67,10 @@ namespace wr_Lib1.Xml.Serializtion
 			{
 				System.Type myType = obj.GetType();
 				System.Xml.Serialization.XmlSerializer controlSerializer = new System.Xml.Serialization.XmlSerializer(myType);    
-				System.IO.StreamReader streamReader = new System.IO.StreamReader( cFile );
-				xObj = controlSerializer.Deserialize(streamReader); 
-				streamReader.Close();
+				using (System.IO.StreamReader streamReader = new System.IO.StreamReader( cFile ))
+				{
+					xObj = controlSerializer.Deserialize(streamReader); 
+				}
 			}
 			catch
 			{
@@ -100,9 +102,10 @@ namespace wr_Lib1.Xml.Serializtion
 			{
 				System.Type myType = obj.GetType();
 				System.Xml.Serialization.XmlSerializer controlSerializer = new System.Xml.Serialization.XmlSerializer(myType);    
-				System.IO.StreamWriter streamWriter = new System.IO.StreamWriter( cFile );
-				controlSerializer.Serialize(streamWriter, obj);
-				streamWriter.Close();
+				using (System.IO.StreamWriter streamWriter = new System.IO.StreamWriter( cFile ))
+				{
+					controlSerializer.Serialize(streamWriter, obj);
+				}
 				lSuccess = true;
 			}
 			catch
