@@ -75,7 +75,6 @@ namespace wr_Lib1
 			string cpuId = string.Empty;
 			try
 			{
-				String cpuSize = string.Empty;
 				ManagementClass mc = new ManagementClass("Win32_Processor");
 				ManagementObjectCollection moc = mc.GetInstances();
 				foreach (ManagementObject mo in moc)
@@ -98,7 +97,6 @@ namespace wr_Lib1
 			string cpuId = string.Empty;
 			try
 			{
-				String cpuSize = string.Empty;
 				ManagementClass mc = new ManagementClass("Win32_Processor");
 				ManagementObjectCollection moc = mc.GetInstances();
 				foreach (ManagementObject mo in moc)
