@@ -13,13 +13,11 @@ namespace wr_Lib1.Zip
 			bool lSuccess = false;
 			String[] arr_split;
 			arr_split = cFileName.Split('\\');
-			string chk1 = arr_split[arr_split.Length-1];
-			arr_split = chk1.Split('.');
-			string chk2 = arr_split[arr_split.Length-1];
+			string cEntryName = arr_split[arr_split.Length-1];
 
 			ZipOutputStream tOut = new ZipOutputStream(new FileOutputStream(cZipFile));
 
-			ZipEntry e = new ZipEntry(chk1);
+			ZipEntry e = new ZipEntry(cEntryName);
 			e.setMethod(ZipEntry.DEFLATED);
 			tOut.putNextEntry(e);
 
