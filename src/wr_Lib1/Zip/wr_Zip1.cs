@@ -77,54 +77,52 @@ namespace wr_Lib1.Zip
 		}
 		public string ByteArrayToString64(byte[] buffer)
 		{
-			int length, length2, blocks;
-			int padding;
-			String result= "";
-			blocks = buffer.Length;
-			padding = blocks*8 / 6;
-			if (blocks % 3 > 0) padding ++;
+			int iin, iout, ic;
+			int oc;
+			ic = buffer.Length;
+			oc = ic*8 / 6;
+			if (ic % 3 > 0) oc ++;
 
 			byte b, b_next, b_overnext, b1, b2, b3, b4;
-			byte[] ret = new byte[padding];
+			byte[] ret = new byte[oc];
 
-			length = 0;
-			length2 = 0;
+			iin = 0;
+			iout = 0;
 
 			// all char-blocks
-			while ((length < blocks) && (length2 < padding))
+			while ((iin < ic) && (iout < oc))
 			{
-				b = buffer[length];
+				b = buffer[iin];
 				b_next = 0;
 				b_overnext = 0;
-				if (length + 1 < blocks) b_next = buffer[length+1];
-				if (length + 2 < blocks) b_overnext = buffer[length+2];
+				if (iin + 1 < ic) b_next = buffer[iin+1];
+				if (iin + 2 < ic) b_overnext = buffer[iin+2];
 
 				b1 = (byte) ((((b & 0xC0 ) >> 2) & 0x30) | (((b_next & 0xC0) >> 4 ) & 0x0C) | (((b_overnext & 0xC0) >> 6) & 0x03) | 0x40);
 				b2 = (byte) ((b & 0x30) | ((b_next & 0x30)>>2 ) | ((b_overnext & 0x30) >> 4 ) | 0x40);
 				b3 = (byte) (((( b<< 2) & 0x30) | (b_next & 0x0C) | ((b_overnext & 0x0C) >> 2 )) | 0x40);
 				b4 = (byte) ((((b << 4) & 0x30)| ((b_next << 2) & 0x0C) | (b_overnext & 0x03)) | 0x40);
-				ret[length2] = b1;
-				if (length2 +1 < padding) ret[length2+1] = b2;
-				if (length2 +2 < padding) ret[length2+2] = b3;
-				if (length2 +3 < padding) ret[length2+3] = b4;
+				ret[iout] = b1;
+				if (iout +1 < oc) ret[iout+1] = b2;
+				if (iout +2 < oc) ret[iout+2] = b3;
+				if (iout +3 < oc) ret[iout+3] = b4;
 
-				length += 3;
-				length2 += 4;
+				iin += 3;
+				iout += 4;
 			}
-			result += ConvertByteArrayToString(ret);
-			return result;
+			return ConvertByteArrayToString(ret);
 		}
 
 		public byte[] String64ToByteArray(string cData)
 		{
-			int x,iout,iin,ic;
+			int oc,iout,iin,ic;
 			byte c1, c2, c3, c4, ch, ch1, ch2, ch3;
 			byte[] bData = ConvertStringToByteArray(cData);
 			ic = bData.Length;
-			x = ic*6/8;
-			byte[] retval = new byte[x];
+			oc = ic*6/8;
+			byte[] retval = new byte[oc];
 			iin = 0; iout = 0;
-			while (iin < ic && iout < x)
+			while (iin < ic && iout < oc)
 			{
 				ch  = bData[iin];
 				ch1 = 0;
@@ -139,8 +137,8 @@ namespace wr_Lib1.Zip
 				c3 = (byte) ((((ch & 0x3F) << 6) & 0xC0) | (((ch1 & 0x3F) << 4) & 0x30) | (((ch2 & 0x3F) << 2) & 0x0C) | (ch3 & 0x3F & 0x03));
 
 				retval[iout] = c1;
-				if (iout+1 < x) retval[iout+1] = c2;
-				if (iout+2 < x) retval[iout+2] = c3;
+				if (iout+1 < oc) retval[iout+1] = c2;
+				if (iout+2 < oc) retval[iout+2] = c3;
                				
 				iin += 4;
 				iout += 3;
