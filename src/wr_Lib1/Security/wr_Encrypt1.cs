@@ -155,8 +155,8 @@ namespace wr_Lib1.Security
 
 		public byte[] ConvertStringToByteArray(string cStr)
 		{
-			Encoding myUnicode = CodePagesEncodingProvider.Instance.GetEncoding("Windows-874");
-			byte[] bStr  = myUnicode.GetBytes(cStr);
+			Encoding thaiEncoding = CodePagesEncodingProvider.Instance.GetEncoding("Windows-874");
+			byte[] bStr  = thaiEncoding.GetBytes(cStr);
 			return bStr;
 		}
 		public string ConvertByteArrayToString(byte[] bByte)
